@@ -13,3 +13,33 @@ public interface INonPhysical
     bool UpdatePreMove();
     bool UpdatePostMove();
 }
+
+/// <summary>
+/// Shows one of a player's animations at a time.
+/// </summary>
+public class AnimationManager : MonoBehaviour
+{
+    /// <summary>
+    /// One per CharacterAnimation, in the enum's order.
+    /// </summary>
+    [SerializeField]
+    private SpriteAnimation[] animations;
+
+    public void StartAnimation(CharacterAnimation animation)
+    {
+        for (int i = 0; i < animations.Length; i++)
+        {
+            animations[i].gameObject.SetActive(i == (int)animation);
+        }
+        animations[(int)animation].Restart();
+    }
+
+    public void SetColor(Color color, CharacterAnimation animation)
+    {
+        foreach (SpriteAnimation spriteAnimation in animations)
+        {
+            spriteAnimation.GetComponent<SpriteRenderer>().color = color;
+        }
+        StartAnimation(animation);
+    }
+}

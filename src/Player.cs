@@ -244,6 +244,11 @@ public class Player : DestroyableBoardObject
             }
         }
 
+        // B is checked first, so X or A held with it wins over Range.
+        if (Input.GetButton("B_" + controllerIndex))
+        {
+            this.Move = Move.Range;
+        }
         if (Input.GetButton("X_" + controllerIndex))
         {
             this.Move = Move.Block;
@@ -548,7 +553,6 @@ public class Player : DestroyableBoardObject
 
     private void Range()
     {
-        // Not reachable now, because GetInput never picks Move.Range.
         Projectile projectile = (Instantiate(projectilePrefab.gameObject) as GameObject).GetComponent<Projectile>();
         projectile.board = this.board;
         projectile.X = this.X;
