@@ -33,18 +33,18 @@ for (int turn = 1; (line = Console.ReadLine()) != null; turn++)
     }
     foreach (Text label in Engine.All<Score>().Any() ? Engine.All<Text>() : Enumerable.Empty<Text>())
     {
-        Console.WriteLine($"{label.name}: {label.text}");
+        Console.WriteLine($"{label.gameObject.name}: {label.text}");
     }
     foreach (WinningChest chest in Engine.All<WinningChest>())
     {
-        Console.WriteLine($"{chest.name}: {chest.GetComponent<SpriteRenderer>().sprite.name}");
+        Console.WriteLine($"{chest.gameObject.name}: {chest.GetComponent<SpriteRenderer>().sprite.name}");
     }
     Console.WriteLine();
 }
 
 static void PrintGame(Board board)
 {
-    Text countdown = Engine.All<Text>().FirstOrDefault(t => t.gameObject.activeInHierarchy);
+    Text countdown = Engine.All<Text>().FirstOrDefault(t => t.gameObject.activeInHierarchy && t.text != null);
     if (countdown != null)
     {
         Console.WriteLine(countdown.text);
@@ -78,5 +78,6 @@ static void PrintGame(Board board)
     Console.WriteLine($"sounds: {string.Join(", ", Engine.Sounds)}");
     SpriteRenderer cover = Engine.All<FadeOutAndDestroy>().Select(f => f.GetComponent<SpriteRenderer>()).FirstOrDefault();
     AudioSource menuMusic = Engine.All<MainMenuMusic>().Select(m => m.GetComponent<AudioSource>()).FirstOrDefault();
-    Console.WriteLine($"black cover: {(cover == null ? "gone" : "alpha " + cover.color.a)}; menu music: {(menuMusic == null ? "gone" : "volume " + menuMusic.volume)}");
+    string music = string.Join(", ", Engine.All<AudioSource>().Where(a => a.GetComponent<MainMenuMusic>() == null).Select(a => a.volume));
+    Console.WriteLine($"music layers: {music}; black cover: {(cover == null ? "gone" : "alpha " + cover.color.a)}; menu music: {(menuMusic == null ? "gone" : "volume " + menuMusic.volume)}");
 }

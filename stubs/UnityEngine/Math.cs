@@ -71,11 +71,6 @@ namespace UnityEngine
             float distance = toTarget.magnitude;
             return distance <= maxDistanceDelta ? target : current + toTarget / distance * maxDistanceDelta;
         }
-
-        public override string ToString()
-        {
-            return $"({x}, {y}, {z})";
-        }
     }
 
     public struct Quaternion
