@@ -2,29 +2,15 @@
 // the game, then reads a line of held controls per turn from standard input, runs that turn's
 // frames and prints what a player would see.
 using System;
-using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
-Scenes.Register();
-Engine.LoadScene("Menu");
-Engine.Frame();
-Engine.LoadScene("Game");
+Scenes.Start();
 string line;
 for (int turn = 1; (line = Console.ReadLine()) != null; turn++)
 {
-    Input.Held.Clear();
-    foreach (string control in line.Split(' ', StringSplitOptions.RemoveEmptyEntries))
-    {
-        string[] parts = control.Split('=');
-        Input.Held[parts[0]] = parts.Length > 1 ? float.Parse(parts[1], CultureInfo.InvariantCulture) : 1;
-    }
-    Engine.Sounds.Clear();
-    for (int frame = 0; frame < Scenes.FramesPerTurn; frame++)
-    {
-        Engine.Frame();
-    }
+    Scenes.PlayTurn(line.Split(' ', StringSplitOptions.RemoveEmptyEntries));
     Console.WriteLine($"Turn {turn}");
     Board board = Engine.All<Board>().FirstOrDefault();
     if (board != null)

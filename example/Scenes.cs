@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -31,6 +32,41 @@ public static class Scenes
         Engine.RegisterScene("Menu", Menu);
         Engine.RegisterScene("Game", Game);
         Engine.RegisterScene("Score", Score);
+    }
+
+    /// <summary>
+    /// Loads the menu, runs a frame, then loads the game (the menu's start button is not in these
+    /// sources).
+    /// </summary>
+    public static void Start()
+    {
+        Register();
+        Engine.LoadScene("Menu");
+        Engine.Frame();
+        Engine.LoadScene("Game");
+    }
+
+    /// <summary>
+    /// Holds the controls, each a button's name or an axis's name=value, for one turn of frames.
+    /// </summary>
+    public static void PlayTurn(params string[] controls)
+    {
+        Hold(controls);
+        Engine.Sounds.Clear();
+        for (int frame = 0; frame < FramesPerTurn; frame++)
+        {
+            Engine.Frame();
+        }
+    }
+
+    public static void Hold(params string[] controls)
+    {
+        Input.Held.Clear();
+        foreach (string control in controls)
+        {
+            string[] parts = control.Split('=');
+            Input.Held[parts[0]] = parts.Length > 1 ? float.Parse(parts[1], CultureInfo.InvariantCulture) : 1;
+        }
     }
 
     private static void Menu()

@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -20,10 +19,7 @@ public static class Play
     public static void Start()
     {
         Engine.Reset();
-        Scenes.Register();
-        Engine.LoadScene("Menu");
-        Engine.Frame();
-        Engine.LoadScene("Game");
+        Scenes.Start();
     }
 
     /// <summary>
@@ -32,33 +28,10 @@ public static class Play
     public static void Ready()
     {
         Start();
-        Turn("A_1", "A_2");
+        Scenes.PlayTurn("A_1", "A_2");
         for (int i = 0; i < 7; i++)
         {
-            Turn();
-        }
-    }
-
-    public static void Turn(params string[] controls)
-    {
-        Hold(controls);
-        Engine.Sounds.Clear();
-        for (int i = 0; i < Scenes.FramesPerTurn; i++)
-        {
-            Engine.Frame();
-        }
-    }
-
-    /// <summary>
-    /// Holds the controls as the example reads them: a button's name, or an axis's name=value.
-    /// </summary>
-    public static void Hold(params string[] controls)
-    {
-        Input.Held.Clear();
-        foreach (string control in controls)
-        {
-            string[] parts = control.Split('=');
-            Input.Held[parts[0]] = parts.Length > 1 ? float.Parse(parts[1], CultureInfo.InvariantCulture) : 1;
+            Scenes.PlayTurn();
         }
     }
 

@@ -6,7 +6,7 @@ public class RuleTests
     private static Player Read(params string[] controls)
     {
         Player player = Play.Player(1);
-        Play.Hold(controls);
+        Scenes.Hold(controls);
         player.GetInput();
         return player;
     }

@@ -177,11 +177,11 @@ namespace UnityEngine
     {
         public float volume { get; set; } = 1;
 
-        public bool isPlaying { get; private set; }
-
+        /// <summary>
+        /// Plays nothing: the stand-in has no sound.
+        /// </summary>
         public void Play()
         {
-            isPlaying = true;
         }
 
         /// <summary>
