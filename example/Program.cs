@@ -17,7 +17,7 @@ for (int turn = 1; (line = Console.ReadLine()) != null; turn++)
     {
         PrintGame(board);
     }
-    foreach (Text label in Engine.All<Score>().Any() ? Engine.All<Text>() : Enumerable.Empty<Text>())
+    foreach (Text label in board == null ? Engine.All<Text>() : Enumerable.Empty<Text>())
     {
         Console.WriteLine($"{label.gameObject.name}: {label.text}");
     }

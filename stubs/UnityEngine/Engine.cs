@@ -42,7 +42,7 @@ namespace UnityEngine
         /// </summary>
         public static void LoadScene(string name)
         {
-            foreach (GameObject gameObject in objects.Where(o => !Root(o).keepOnLoad).ToList())
+            foreach (GameObject gameObject in objects.Where(o => o.transform.parent == null && !o.keepOnLoad).ToList())
             {
                 Remove(gameObject);
             }
@@ -102,7 +102,7 @@ namespace UnityEngine
         {
             foreach (string phase in new[] { "FixedUpdate", "Update", "LateUpdate" })
             {
-                List<MonoBehaviour> scripts = All<MonoBehaviour>().ToList();
+                IEnumerable<MonoBehaviour> scripts = All<MonoBehaviour>();
                 foreach (MonoBehaviour script in scripts.Where(s => !s.started))
                 {
                     if (Runs(script))
