@@ -46,7 +46,7 @@ public class Player : DestroyableBoardObject
     private AudioClip wallSound;
     private Direction lastDirection;
     /// <summary>
-    /// Never read or changed in the shown code.
+    /// Not used yet.
     /// </summary>
     private int energy = 6;
     public override void Start()
@@ -261,7 +261,7 @@ public class Player : DestroyableBoardObject
     }
 
     /// <summary>
-    /// Returns the cell opposite GetTarget; it is not called in the shown code.
+    /// Returns the cell opposite GetTarget; nothing calls it yet.
     /// </summary>
     private void GetBack(out int x, out int y)
     {
