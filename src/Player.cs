@@ -424,8 +424,7 @@ public class Player : DestroyableBoardObject
     {
         int x, y;
         GetTarget(out x, out y);
-        BoardObject boardObject = board.At(x, y);
-        Player player = boardObject as Player;
+        Player player = board.At(x, y) as Player;
         if (player != null)
         {
             if (player.Move == Move.Block && player.Direction == GetOpposite(Direction))
@@ -467,8 +466,7 @@ public class Player : DestroyableBoardObject
         AudioSource.PlayClipAtPoint(swingSound, Vector3.zero, 0.3f);
         int x, y;
         GetTarget(out x, out y);
-        BoardObject boardObject = board.At(x, y);
-        Player player = boardObject as Player;
+        Player player = board.At(x, y) as Player;
         if (player != null)
         {
             // Same rebound as in BlockCharge: striking a shield that faces back pushes the
@@ -515,8 +513,7 @@ public class Player : DestroyableBoardObject
     {
         int x, y;
         GetTarget(out x, out y);
-        BoardObject boardObject = board.At(x, y);
-        DestroyableBoardObject destroyableBoardObject = boardObject as DestroyableBoardObject;
+        DestroyableBoardObject destroyableBoardObject = board.At(x, y) as DestroyableBoardObject;
         if (destroyableBoardObject != null)
         {
             board.Shake(0.15f);
