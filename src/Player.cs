@@ -550,7 +550,7 @@ public class Player : DestroyableBoardObject
 
     private void Range()
     {
-        Projectile projectile = (Instantiate(projectilePrefab.gameObject) as GameObject).GetComponent<Projectile>();
+        Projectile projectile = Instantiate(projectilePrefab.gameObject).GetComponent<Projectile>();
         projectile.board = this.board;
         projectile.X = this.X;
         projectile.Y = this.Y;

@@ -69,7 +69,7 @@ public class PlayerManager : MonoBehaviour
                 y = 1;
                 break;
         }
-        GameObject player = Instantiate(playerPrefab.gameObject) as GameObject;
+        GameObject player = Instantiate(playerPrefab.gameObject);
         Player playerComponent = player.GetComponent<Player>();
         playerComponent.X = x;
         playerComponent.Y = y;

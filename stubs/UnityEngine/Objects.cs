@@ -16,9 +16,9 @@ namespace UnityEngine
     {
         public string name { get; set; }
 
-        public static Object Instantiate(Object original)
+        public static T Instantiate<T>(T original) where T : Object
         {
-            return Engine.Copy((GameObject)original);
+            return Engine.Copy(original as GameObject) as T;
         }
 
         /// <summary>
