@@ -18,7 +18,7 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object
         {
-            return Engine.Copy(original as GameObject) as T;
+            return Engine.Copy((GameObject)(Object)original) as T;
         }
 
         /// <summary>
